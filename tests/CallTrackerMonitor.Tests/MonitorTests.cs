@@ -41,8 +41,9 @@ namespace CallTrackerMonitor
                 for (int i = 0; i < 90 && FirstEntry(log) == ""; i++)
                     Thread.Sleep(1000);
 
-                Assert.Contains("EntryType: " + (int)EventLogEntryType.Error, FirstEntry(log));
-                Assert.Contains("CallTracker status is stopped: Failed to restart", FirstEntry(log));
+                string entry = FirstEntry(log);
+                Assert.Contains("EntryType: " + (int)EventLogEntryType.Error, entry);
+                Assert.Contains("CallTracker status is stopped: Failed to restart", entry);
             }
             finally
             {
@@ -70,8 +71,9 @@ namespace CallTrackerMonitor
 
             new LogWriter().WritetoLog("entry", type);
 
-            Assert.Contains("EntryType: " + (int)expected, ServiceTests.FirstEntry(log));
-            Assert.Contains("Source: CallTracker Monitoring Service", ServiceTests.FirstEntry(log));
+            string entry = ServiceTests.FirstEntry(log);
+            Assert.Contains("EntryType: " + (int)expected, entry);
+            Assert.Contains("Source: CallTracker Monitoring Service", entry);
         }
 
         [Theory]
