@@ -40,18 +40,17 @@ namespace CallTrackerMonitor
             try
             {
                 //Get the service status
-                System.ServiceProcess.ServiceController ctService = new System.ServiceProcess.ServiceController("CallTrackerService");
-
-                //restart the service if status is stopped
-                if (ctService.Status == System.ServiceProcess.ServiceControllerStatus.Stopped)
+                using (System.ServiceProcess.ServiceController ctService = new System.ServiceProcess.ServiceController("CallTrackerService"))
                 {
-                    // Start only requests the start and does not wait for Running, so the success
-                    // entry means the request was accepted.
-                    ctService.Start(); 
-                    _lg.WritetoLog("CallTracker status is stopped: Successfully restarted", 1);
+                    //restart the service if status is stopped
+                    if (ctService.Status == System.ServiceProcess.ServiceControllerStatus.Stopped)
+                    {
+                        // Start only requests the start and does not wait for Running, so the success
+                        // entry means the request was accepted.
+                        ctService.Start(); 
+                        _lg.WritetoLog("CallTracker status is stopped: Successfully restarted", 1);
+                    }
                 }
-
-                ctService = null;
             }
             catch (Exception)
             {

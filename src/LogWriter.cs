@@ -46,9 +46,9 @@ namespace CallTrackerMonitor
             }
             catch (System.Security.SecurityException)
             {
-                // When the source check or creation is denied, the entry is still written, but
-                // without its type.
-                EventLog.WriteEntry(sSource, msg);
+                // When the source check or creation is denied, the entry is still written under
+                // the log's own source, which always exists, but without its type.
+                EventLog.WriteEntry(sLog, msg);
             }
         }
     }

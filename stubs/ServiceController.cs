@@ -8,7 +8,7 @@ namespace System.ServiceProcess
     /// <summary>
     /// Reads and starts a service kept as a status file.
     /// </summary>
-    class ServiceController
+    class ServiceController : ComponentModel.Component
     {
         string _path = null;
 
